@@ -256,7 +256,7 @@ public abstract class MSScript : CScript
 		{
 			tt.Add(data[data.Length - 1]);
 		}
-		File.WriteAllBytes(MSSDataPath + "\\" + newFilename, tt.ToArray());
+		File.WriteAllBytes(MSSDataPath + newFilename, tt.ToArray());
 	}
 	public List<byte> EncodeScriptFile(string filename)
 	{

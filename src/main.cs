@@ -27,6 +27,15 @@ public class main : MonoBehaviour
 	// Animation manager
     private MotionQueueManager motionManager = new MotionQueueManager();
 
+    void Start()
+    {
+        live2DModel = Live2DModelUnity.loadModel(mocFile.bytes);
+        for (int i = 0; i < textures.Count; i++)
+        {
+            live2DModel.setTexture(i, textures[i]);
+        }
+    }
+
     void OnRenderObject()
     {
 		// Restarts the same motion whenever the queue is finished, so it plays again after each

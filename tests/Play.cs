@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>The game as the start joins it, on a fresh copy of data/ for each test.</summary>
+static class Play
+{
+	public static string Start()
+	{
+		string data = AppDomain.CurrentDomain.BaseDirectory;
+		while (!Directory.Exists(Path.Combine(data, "data", "bin")))
+		{
+			data = Path.GetDirectoryName(data.TrimEnd('/', '\\'));
+		}
+		string copy = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
+		Copy(Path.Combine(data, "data"), copy);
+		Application.dataPath = copy;
+		Host.Clear();
+		GameScene.Build();
+		return copy;
+	}
+
+	static void Copy(string from, string to)
+	{
+		Directory.CreateDirectory(to);
+		foreach (string f in Directory.GetFiles(from))
+		{
+			File.Copy(f, Path.Combine(to, Path.GetFileName(f)));
+		}
+		foreach (string d in Directory.GetDirectories(from))
+		{
+			Copy(d, Path.Combine(to, Path.GetFileName(d)));
+		}
+	}
+
+	public static MSScript_Com Script
+	{
+		get { return GameObject.Find("UI Root (2D)").GetComponent<MSScript_Com>(); }
+	}
+
+	public static string Text
+	{
+		get { return Script.SrcTextWindow.text; }
+	}
+
+	public static void Click(float x, float y, int button = 0, float wheel = 0f)
+	{
+		Host.Frame(new Vector3(x, y, 0), button, wheel);
+	}
+
+	public static void Wait(int frames, float x = 100, float y = 600)
+	{
+		for (int i = 0; i < frames; i++)
+		{
+			Host.Frame(new Vector3(x, y, 0));
+		}
+	}
+}
