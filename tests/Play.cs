@@ -8,7 +8,8 @@ using Xunit;
 /// <summary>The game as the start joins it, on a fresh copy of data/ for each test.</summary>
 static class Play
 {
-	public static string Start()
+	/// <summary>prepare may change the copy of data/ before the scene is built.</summary>
+	public static string Start(Action<string> prepare = null)
 	{
 		string data = AppDomain.CurrentDomain.BaseDirectory;
 		while (!Directory.Exists(Path.Combine(data, "data", "bin")))
@@ -18,6 +19,10 @@ static class Play
 		string copy = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
 		Copy(Path.Combine(data, "data"), copy);
 		Application.dataPath = copy;
+		if (prepare != null)
+		{
+			prepare(copy);
+		}
 		Host.Clear();
 		GameScene.Build();
 		return copy;
@@ -44,6 +49,27 @@ static class Play
 	public static string Text
 	{
 		get { return Script.SrcTextWindow.text; }
+	}
+
+	public static int Var(string name)
+	{
+		int value = 0;
+		Script.H_Data.GetValue(name, ref value);
+		return value;
+	}
+
+	/// <summary>Clicks through the main script up to the CG viewer, waiting out both fades.</summary>
+	public static void ToCgMode()
+	{
+		Start();
+		Click(100, 600);
+		Wait(70);
+		Click(100, 600);
+		Wait(70);
+		for (int i = 0; i < 4; i++)
+		{
+			Click(100, 600);
+		}
 	}
 
 	public static void Click(float x, float y, int button = 0, float wheel = 0f)
