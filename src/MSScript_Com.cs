@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using System.IO;
 
@@ -12,7 +11,6 @@ public class MSScript_Com : MSScript
 {
 	void Awake()
 	{
-		Script_Com = this;
 		MSScript_init();
 	}
 

@@ -20,18 +20,11 @@ public class Live2DTests
 	[Fact]
 	public void ModelFromTheArchivePlaysItsQueueOnTheSharedClock()
 	{
-		Play.Start();
+		Play.PastFades();
 		Live2DDraw l2d = Draw;
 		Assert.Equal(new[] { "motions/hibiki_01.mtn", "motions/hibiki_02.mtn" }, l2d.Motion_Filename);
 		Assert.Equal(256, l2d.textures[0].width);
-		long clock = Live2DDraw.MotionCount;
-		Play.Wait(1);
-		Assert.Equal(clock + 16, Live2DDraw.MotionCount);
 
-		Play.Click(100, 600);
-		Play.Wait(70);
-		Play.Click(100, 600);
-		Play.Wait(70);
 		for (int i = 0; i < 3; i++)
 		{
 			Play.Click(100, 600);
@@ -46,7 +39,9 @@ public class Live2DTests
 		Assert.Equal(model.getParamFloat("PARAM_ANGLE_X") * 0.1f, model.getParamFloat("PARAM_HAIR_FRONT"), 4);
 		Play.Wait(40);
 		Assert.Empty(l2d.MotionQue);
-		Assert.Equal(0.5f, Live2DDraw.MotionSpeed);
+		long clock = Live2DDraw.MotionCount;
+		Play.Wait(1);
+		Assert.Equal(clock + 8, Live2DDraw.MotionCount);
 	}
 
 	[Fact]

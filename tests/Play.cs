@@ -58,14 +58,20 @@ static class Play
 		return value;
 	}
 
-	/// <summary>Clicks through the main script up to the CG viewer, waiting out both fades.</summary>
-	public static void ToCgMode()
+	/// <summary>Starts and clicks through the main script's two fades.</summary>
+	public static void PastFades()
 	{
 		Start();
 		Click(100, 600);
 		Wait(70);
 		Click(100, 600);
 		Wait(70);
+	}
+
+	/// <summary>Clicks through the main script up to the CG viewer.</summary>
+	public static void ToCgMode()
+	{
+		PastFades();
 		for (int i = 0; i < 4; i++)
 		{
 			Click(100, 600);

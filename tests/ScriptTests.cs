@@ -30,11 +30,7 @@ public class ScriptTests
 	[Fact]
 	public void ClicksOnEmptyScreenOrTextWindowAdvanceAndRightClickHides()
 	{
-		Play.Start();
-		Play.Click(100, 600);
-		Play.Wait(70);
-		Play.Click(100, 600);
-		Play.Wait(70);
+		Play.PastFades();
 		Assert.Equal("背景が変わりました。", Play.Text);
 		Play.Click(1000, 460);
 		Assert.Equal("背景が変わりました。", Play.Text);
@@ -65,11 +61,7 @@ public class ScriptTests
 	[Fact]
 	public void MainScriptFollowsBranchesJumpsAndEnds()
 	{
-		Play.Start();
-		Play.Click(100, 600);
-		Play.Wait(70);
-		Play.Click(100, 600);
-		Play.Wait(70);
+		Play.PastFades();
 		Play.Click(100, 600);
 		Assert.Equal("一回目です。", Play.Text);
 		Play.Click(100, 600);
