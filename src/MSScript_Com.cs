@@ -152,10 +152,7 @@ public class MSScript_Com : MSScript
 		CGModeFileList.Add(new string[] { MSSCGDataPath });
 		foreach (string line in File.ReadAllLines(GetFilePath(ScriptArg[0])))
 		{
-			if (line.Trim().Length != 0)
-			{
-				CGModeFileList.Add(line.Trim().Split(','));
-			}
+			CGModeFileList.Add(line.Split(','));
 		}
 		FindGameObjectList["Panel_CGView"].SetActive(true);
 		GetComponent<CGView>().CGDraw_Play(1, true);
