@@ -123,15 +123,8 @@ public class UIImageButton : MonoBehaviour
 	public string hoverSprite;
 	public string pressedSprite;
 	public string disabledSprite;
-	bool mEnabled = true;
-
 	public bool isEnabled
 	{
-		get { return mEnabled; }
-		set
-		{
-			mEnabled = value;
-			target.spriteName = value ? normalSprite : disabledSprite;
-		}
+		set { target.spriteName = value ? normalSprite : disabledSprite; }
 	}
 }
