@@ -601,7 +601,7 @@ public class CScript : MonoBehaviour
     public class GameObjIndex
     {
         string Group;
-        List<GameObject> ObjectList;
+        List<GameObject> ObjectList = new List<GameObject>();
 
         public void AddObject(GameObject lpObj)
         {
@@ -792,7 +792,7 @@ public class CScript : MonoBehaviour
         }
         else if (calcbuffer[stat][0] == '-')       //値取得時に-1を探し、直前の文字が演算文字か(+ - * / %)なら-1と判断
         {
-            if (stat == 0 || (!Char.IsLetterOrDigit(calcbuffer[stat - 1][0]) && calcbuffer[stat - 1][0] != ')'))
+            if (stat == 0 || (!Char.IsLetterOrDigit(calcbuffer[stat - 1].Last()) && calcbuffer[stat - 1][0] != ')'))
             {
                 stat++;
                 // Skips the '-' and parses the following token as the negated value. If that token
@@ -824,7 +824,7 @@ public class CScript : MonoBehaviour
         }
         else if (calcbuffer[stat][0] == '-')       //値取得時に-1を探し、直前の文字が演算文字か(+ - * / %)なら-1と判断
         {
-            if (stat == 0 || (!Char.IsLetterOrDigit(calcbuffer[stat - 1][0]) && calcbuffer[stat - 1][0] != ')'))
+            if (stat == 0 || (!Char.IsLetterOrDigit(calcbuffer[stat - 1].Last()) && calcbuffer[stat - 1][0] != ')'))
             {
                 stat++;
                 int.TryParse(calcbuffer[stat++], out idata);
@@ -969,9 +969,11 @@ public class CScript : MonoBehaviour
         {
             if (char.IsLetter(m.Groups["talken"].Value[0]))
             {
-                // Each variable in the expression overwrites type, so the last variable seen
-                // decides int or float evaluation.
-                type=H_Data.FindHensuu(m.Groups["talken"].Value.ToString()).Data.GetType().FullName;
+                // Once a float variable (or a float target) is seen, the evaluation stays float.
+                if (type != "System.Single")
+                {
+                    type=H_Data.FindHensuu(m.Groups["talken"].Value.ToString()).Data.GetType().FullName;
+                }
                 buffer = H_Data.FindHensuu(m.Groups["talken"].Value.ToString()).Data.ToString();
 
                 calcbuffer.Add(buffer);

@@ -107,6 +107,7 @@ public class Live2DDraw : MonoBehaviour {
 	
 	public void ModelRead_FromJson(string filename){
 		MotionQue.Clear();
+		Motion_Filename.Clear();
 		
 		// Each asset is read from the archive first and falls back to Resources when the archive
 		// returns null.
@@ -189,8 +190,6 @@ public class Live2DDraw : MonoBehaviour {
 			for (int i=0;i<mtnValCount;i++)
 			{
 				
-				// Motion_Filename is appended to and never cleared here, so loading a second model
-				// shifts its indices past the arrays sized for that model.
 				Motion_Filename.Add(mtnValue.get(i).get("file").toString());
 
 				mtnFiles[mtnCount] = _MSScript_Com.ArcFileData.ReadArcFile(Motion_Filename[Motion_Filename.Count-1]);
@@ -263,7 +262,7 @@ public class Live2DDraw : MonoBehaviour {
 			}else{
 				physicsFile = new TextAsset();
 
-				physicsFile = Resources.Load("hibiki.physics") as TextAsset;
+				physicsFile = Resources.Load(Regex.Replace(eyeBlinkValue.toString(), ".json$", string.Empty), typeof(TextAsset)) as TextAsset;
 				char[] s = physicsFile.text.ToCharArray();
 				physics = L2DPhysics.load(s);
 			}

@@ -456,7 +456,7 @@ public abstract class MSScript : CScript
 		}
 		if (mode)
 		{
-			while (ActiveScript.ScriptData[Search_pc] == "[HMF_ELSE]")
+			while (ActiveScript.ScriptData.Count > Search_pc && ActiveScript.ScriptData[Search_pc] == "[HMF_ELSE]")
 			{
 				while (ActiveScript.ScriptData.Count > Search_pc++)
 				{

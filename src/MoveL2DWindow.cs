@@ -75,7 +75,6 @@ public class MoveL2DWindow : MonoBehaviour {
 		// On y, .y is the lower bound and .height the upper bound.
 		if (SrcObj.transform.localPosition.y - (delta.y) <= Live2D_inWindowRect.y){
 				delta.y = 0;
-				tmpL2DWindowP.x = SrcObj.transform.localPosition.x;
 				// 360 is an offset taken as a fixed number here. It does not change with the
 				// screen size.
 				tmpColRect.y = Screen.height - Live2D_inWindowRect.y - 360 - (ColliderObj.size.y / 2);
@@ -84,7 +83,6 @@ public class MoveL2DWindow : MonoBehaviour {
 
 		}else if(SrcObj.transform.localPosition.y - (delta.y) >= Live2D_inWindowRect.height){
 				delta.y = 0;
-				tmpL2DWindowP.x = SrcObj.transform.localPosition.x;
 				tmpColRect.y = Screen.height - Live2D_inWindowRect.height - 360 - (ColliderObj.size.y / 2);
 				tmpL2DWindowP.y = Live2D_inWindowRect.height;
 				tmpL2DWindowP.z = SrcObj.transform.localPosition.z;

@@ -31,12 +31,12 @@ public class MoveObject : MonoBehaviour {
 		DrugLocate.Set(delta.x, delta.y, 0);
 		this.transform.localPosition += DrugLocate;
 
-		// Example: with Screen.width = 800, x is kept between 10 and 800 - (136 - 10) = 674.
+		// Example: with Screen.width = 800, x is kept between 10 and 800 - (136 + 10) = 654.
 		if (this.transform.localPosition.x <= Objectleft){
 				DrugLocate.Set(Objectleft,this.transform.localPosition.y,0);
 				this.transform.localPosition = DrugLocate;
 		}else if(this.transform.localPosition.x + ObjectWidth + Objectleft >= Screen.width){
-			DrugLocate.Set(Screen.width - (ObjectWidth-Objectleft),this.transform.localPosition.y,0);
+			DrugLocate.Set(Screen.width - (ObjectWidth+Objectleft),this.transform.localPosition.y,0);
 				this.transform.localPosition = DrugLocate;
 		}
 

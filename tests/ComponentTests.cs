@@ -28,7 +28,7 @@ public class ComponentTests
 		mover.SendMessage("OnDrag", new Vector2(-200, 1000));
 		Assert.Equal(new Vector3(10, 704, 0), mover.transform.localPosition);
 		mover.SendMessage("OnDrag", new Vector2(2000, -1000));
-		Assert.Equal(new Vector3(1280 - 126, 16, 0), mover.transform.localPosition);
+		Assert.Equal(new Vector3(1280 - 146, 16, 0), mover.transform.localPosition);
 	}
 
 	[Fact]

@@ -42,12 +42,20 @@ public class Live2DTests
 		long clock = Live2DDraw.MotionCount;
 		Play.Wait(1);
 		Assert.Equal(clock + 8, Live2DDraw.MotionCount);
+		l2d.ModelRead_Start();
+		Assert.Equal(2, l2d.Motion_Filename.Count);
 	}
 
 	[Fact]
 	public void ModelFallsBackToResourcesWhenTheArchiveLacksIt()
 	{
-		string data = Play.Start(d => File.WriteAllBytes(Path.Combine(d, "bin", "t15arc.dat"), new byte[4]));
+		string data = Play.Start(d =>
+		{
+			File.WriteAllBytes(Path.Combine(d, "bin", "t15arc.dat"), new byte[4]);
+			string model = Path.Combine(d, "Resources", "hibiki.model.json");
+			File.Move(Path.Combine(d, "Resources", "hibiki.physics.json"), Path.Combine(d, "Resources", "other.physics.json"));
+			File.WriteAllText(model, File.ReadAllText(model).Replace("hibiki.physics", "other.physics"));
+		});
 		Live2DDraw l2d = Draw;
 		Assert.Equal(256, l2d.textures[0].width);
 		Assert.Equal(File.ReadAllBytes(Path.Combine(data, "Resources", "motions", "hibiki_02.mtn.bytes")), l2d.mtnFiles[1]);

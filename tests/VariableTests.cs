@@ -29,6 +29,8 @@ public class VariableTests
 		Assert.Equal(-3, script.Calculator("-5+2"));
 		Assert.Equal(-10, script.Calculator("2*(-5)"));
 		Assert.Equal(289, script.Calculator("(20-10)*(-50/2)-(-10+51)+580"));
+		script.H_Data.CreateHensuu("System.Int32", "n", -3);
+		Assert.Equal(-4, script.Calculator("n-1"));
 	}
 
 	[Fact]
@@ -40,6 +42,10 @@ public class VariableTests
 		Assert.Equal(3.5f, script.Calculator("7.0/2"));
 		script.H_Data.CreateHensuu("System.Single", "f", 1.5f);
 		Assert.Equal(3f, script.Calculator("f*2"));
+		script.H_Data.CreateHensuu("System.Int32", "i", 2);
+		Assert.Equal(3.5f, script.Calculator("f+i"));
+		script.H_Data.CreateHensuu("System.Single", "g", -1.5f);
+		Assert.Equal(-2.5f, script.Calculator("g-1"));
 	}
 
 	[Fact]
