@@ -143,7 +143,6 @@ public class CScript : MonoBehaviour
             RegKey = Registry.CurrentUser.CreateSubKey(@"Software\Peltaria\Tomas_15");
         }
         RegKey.SetValue(KeyName, value);
-        byte[] byteArray = (byte[])RegKey.GetValue("Bytes");
     }
 
 
@@ -167,7 +166,6 @@ public class CScript : MonoBehaviour
         // the SetActive calls below, or they throw on a null value.
         FindGameObjectList = new Dictionary<string, GameObject>();
 
-        TextAsset cfg = Resources.Load("Ver") as TextAsset;
         FindGameObjectList.Add("Hair", GameObject.Find("BackView_BG/Hair"));
         FindGameObjectList.Add("Glass", GameObject.Find("BackView_BG/Glass"));
         FindGameObjectList.Add("Live2DView_Transparent/BackView/Hair", GameObject.Find("Live2DView_Transparent/BackView/Hair"));
@@ -994,12 +992,10 @@ public class CScript : MonoBehaviour
         {
             case "System.Int32":
                 gettalken_i();
-                Ans = Activator.CreateInstance(Type.GetType("System.Int32"));
                 Ans = Calc_i();
                 break;
             case "System.Single":
                 gettalken_f();
-                Ans = Activator.CreateInstance(Type.GetType("System.Single"));
                 Ans = Calc_f();
                 break;
         }
@@ -1139,7 +1135,6 @@ public class CScript : MonoBehaviour
             }
             else
             {
-                data_byte = null;
                 data_byte = new byte[Archive.FileSize];
                 byte[] buffer = new byte[Archive.FileSize];
                 // Entry offsets count from the end of the header, so the 4-byte length prefix and

@@ -77,9 +77,6 @@ public class Live2DDraw : MonoBehaviour {
 		_MSScript_Com = ROOT_UI_2D.GetComponent<MSScript_Com>();
 
 		motionManager = new MotionQueueManager();
-		Vector3 midleP;
-		midleP.x = 0f;
-		midleP.y = 0f;
 
 
 		// live2dの時間に　デルタタイム（直前のフレームから経過した時間。秒単位の浮動小数点数）を使用して、フレーム処理をする
@@ -121,8 +118,6 @@ public class Live2DDraw : MonoBehaviour {
 		}
 		
 		string modelfile = json.get ("model").toString();
-
-		buf = null;
 
 		buf = _MSScript_Com.ArcFileData.ReadArcFile(modelfile);
 		
@@ -195,9 +190,7 @@ public class Live2DDraw : MonoBehaviour {
 				mtnFiles[mtnCount] = _MSScript_Com.ArcFileData.ReadArcFile(Motion_Filename[Motion_Filename.Count-1]);
 				
 				if(mtnFiles[mtnCount] == null){
-					TextAsset mtnFileText = new TextAsset();
-					string mtnfilename = mtnValue.get(i).get("file").toString();
-					mtnFileText = Resources.Load(mtnValue.get(i).get("file").toString()) as TextAsset;
+					TextAsset mtnFileText = Resources.Load(mtnValue.get(i).get("file").toString()) as TextAsset;
 					mtnFiles[mtnCount] = mtnFileText.bytes;
 				}
 				
@@ -221,8 +214,6 @@ public class Live2DDraw : MonoBehaviour {
 			mtnN++;
 		}
 
-		Dictionary<string, Value> map = (json.getMap(null));
-
 	// load pose file
 		if(json.getMap(null).ContainsKey("pose")){
 			
@@ -238,14 +229,12 @@ public class Live2DDraw : MonoBehaviour {
 				}
 				pose = L2DPose.load(s);
 			}else{
-				poseFile = new TextAsset();
 				poseFile = Resources.Load(Regex.Replace(poseValue.toString(), ".json$", string.Empty), typeof(TextAsset)) as TextAsset;
 				char[] s = poseFile.text.ToCharArray(); 
 				pose = L2DPose.load(s);
 			}
 		}
 		
-		TextAsset test = Resources.Load("motions/hibiki_01.mtn") as TextAsset;
 	
 	// load physics file
 
@@ -260,8 +249,6 @@ public class Live2DDraw : MonoBehaviour {
 				}
 				physics = L2DPhysics.load(s);
 			}else{
-				physicsFile = new TextAsset();
-
 				physicsFile = Resources.Load(Regex.Replace(eyeBlinkValue.toString(), ".json$", string.Empty), typeof(TextAsset)) as TextAsset;
 				char[] s = physicsFile.text.ToCharArray();
 				physics = L2DPhysics.load(s);

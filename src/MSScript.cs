@@ -120,8 +120,6 @@ public abstract class MSScript : CScript
 		SetActiveScript("InitScript", ScriptPM.Active);
 		LoadScript("tomas15.txt", "MainScript");
 		SetActiveScript("MainScript", ScriptPM.Active);
-
-		Vector3 temp = new Vector3(0f,0f);
 	}
 
 	void Update()
@@ -145,7 +143,6 @@ public abstract class MSScript : CScript
 		if (Input.GetMouseButtonDown(0) == true)
 		{
 			GameObject HitObj = HitObjectChk();
-			ScriptPM stat = ActiveScript.ScriptPlayMode;
 			// A left click advances only when nothing or the text window was hit, so clicks on
 			// other objects do not skip text.
 			if (ActiveScript.ScriptPlayMode == ScriptPM.Active)
@@ -240,7 +237,6 @@ public abstract class MSScript : CScript
 
 		string newFilename = filename.Substring(0, filename.IndexOf('.') + 1) + "dat";
 
-		byte[] temp = new byte[2];
 		List<byte> tt = new List<byte>();
 
 		// Swaps each byte pair and inverts both bits; applying it twice restores the input, so
@@ -262,7 +258,6 @@ public abstract class MSScript : CScript
 	{
 		byte[] data = File.ReadAllBytes(GetFilePath(filename));
 
-		byte[] temp = new byte[2];
 		List<byte> tt = new List<byte>();
 
 		for (int ii = 0; ii < data.Length - 1; ii += 2)

@@ -29,11 +29,6 @@ public class MoveL2DWindow : MonoBehaviour {
 
 	void OnMouseDrag() {
 		Debug.Log("ONP");
-
-		Vector3 GetMP = new Vector3( 
-			Input.mousePosition.x,
-		   	Input.mousePosition.y,
-		   	0.0f);
 	}
 
 

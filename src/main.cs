@@ -70,7 +70,6 @@ public class main : MonoBehaviour
     }
     void Update()
     {
-        Vector3 m = Input.mousePosition;
         if (Input.GetMouseButtonDown(0)) // mouse down
         {
         }
