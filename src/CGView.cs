@@ -103,8 +103,8 @@ public class CGView : MonoBehaviour {
 			
 			// Scale is the base size times the zoom percent, e.g. 1024x512 at 120 gives
 			// 1228.8x614.4.
-			CgScale.x = ((float)ZoomSize/100f)*bkViewCGScale.x;
-			CgScale.y = ((float)ZoomSize/100f)*bkViewCGScale.y;
+			CgScale.x = (ZoomSize/100f)*bkViewCGScale.x;
+			CgScale.y = (ZoomSize/100f)*bkViewCGScale.y;
 			CgScale.z = 1f;
 
 			CGViewTexture.transform.localScale = CgScale;
@@ -206,14 +206,11 @@ public class CGView : MonoBehaviour {
 	{
 		RaycastHit hit;
 		
-		GameObject HitObj = null;
-		
 		Ray ray = Camera.allCameras[1].ScreenPointToRay(Input.mousePosition);
 		
 		if (Physics.Raycast(ray, out hit)){
 			
-			HitObj = hit.collider.gameObject;
-			return HitObj;
+			return hit.collider.gameObject;
 		}
 		else
 			return null;
@@ -223,9 +220,7 @@ public class CGView : MonoBehaviour {
 	private void OnMouseDown (int state)
 	{
 
-		// Equality binds left to right, so this is true only when the clicked object is the
-		// picture itself.
-		if (state==0 && ClickObj == CGViewTexture == true)
+		if (state==0 && ClickObj == CGViewTexture)
 		{
 			CGViewTexture.SetActive(false);
 		}else if (state==1)
@@ -260,8 +255,8 @@ public class CGView : MonoBehaviour {
 		bkViewCGScale.Set(CGTexture.width,CGTexture.height,1f);
 		
 		// Current zoom is kept across pictures and applied to the new image's native size.
-		CgScale.x = ((float)ZoomSize/100f)*bkViewCGScale.x;
-		CgScale.y = ((float)ZoomSize/100f)*bkViewCGScale.y;
+		CgScale.x = (ZoomSize/100f)*bkViewCGScale.x;
+		CgScale.y = (ZoomSize/100f)*bkViewCGScale.y;
 		CgScale.z = 1f;
 		CGViewTexture.transform.localScale = CgScale;
 

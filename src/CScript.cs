@@ -397,7 +397,7 @@ public class CScript : MonoBehaviour
             tex3.shader = Shader.Find("Sprites/Default");
             // The fade runs only for an object that starts visible and has a positive time. Alpha
             // is set to 0 first so the tween goes from transparent to opaque.
-            if (visible == true ? (Ftime > 0.0f ? true : false) : false)
+            if (visible && Ftime > 0.0f)
             {
                 Color tmp2 = tex3.color;
                 tmp2.a = 0.0f;
@@ -450,7 +450,7 @@ public class CScript : MonoBehaviour
 
 
         tex3.material.shader = Shader.Find("Sprites/Default");
-        if (visible == true ? (Ftime > 0.0f ? true : false) : false)
+        if (visible && Ftime > 0.0f)
         {
             Color tmp2 = tex3.color;
             tmp2.a = 0.0f;
@@ -478,7 +478,6 @@ public class CScript : MonoBehaviour
     public GameObject HitObjectChk()
     {
         RaycastHit hit;
-        GameObject outobj = null;
 
         foreach (Camera mainCamera in Camera.allCameras)
         {
@@ -488,8 +487,7 @@ public class CScript : MonoBehaviour
             // nearest hit overall.
             if (Physics.Raycast(ray, out hit))
             {
-                outobj = hit.collider.gameObject;
-                return outobj;
+                return hit.collider.gameObject;
             }
         }
 
@@ -558,7 +556,7 @@ public class CScript : MonoBehaviour
 
 
         tex3.shader = Shader.Find("Sprites/Default");
-        if (visible == true ? (Ftime > 0.0f ? true : false) : false)
+        if (visible && Ftime > 0.0f)
         {
             Color tmp2 = tex3.color;
             tmp2.a = 0.0f;
@@ -879,7 +877,7 @@ public class CScript : MonoBehaviour
                 {
                     // FindHensuu returns null for an unknown name, so an undefined variable throws
                     // here.
-                    buffer = H_Data.FindHensuu(m.Groups["talken"].Value.ToString()).Data.ToString();
+                    buffer = H_Data.FindHensuu(m.Groups["talken"].Value).Data.ToString();
                     calcbuffer.Add(buffer);
                 }
                 else
@@ -970,9 +968,9 @@ public class CScript : MonoBehaviour
                 // Once a float variable (or a float target) is seen, the evaluation stays float.
                 if (type != "System.Single")
                 {
-                    type=H_Data.FindHensuu(m.Groups["talken"].Value.ToString()).Data.GetType().FullName;
+                    type=H_Data.FindHensuu(m.Groups["talken"].Value).Data.GetType().FullName;
                 }
-                buffer = H_Data.FindHensuu(m.Groups["talken"].Value.ToString()).Data.ToString();
+                buffer = H_Data.FindHensuu(m.Groups["talken"].Value).Data.ToString();
 
                 calcbuffer.Add(buffer);
             }

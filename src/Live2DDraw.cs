@@ -162,7 +162,7 @@ public class Live2DDraw : MonoBehaviour {
 		foreach(KeyValuePair<string,Value> kv in mtnDic)
 		{
 			
-			mtnList[mtnN] = kv.Key.ToString();
+			mtnList[mtnN] = kv.Key;
 			mtnCount += (json.get("motions").get(mtnList[mtnN])).getVector(null).Count;
 			mtnN++;
 		}

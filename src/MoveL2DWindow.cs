@@ -22,7 +22,7 @@ public class MoveL2DWindow : MonoBehaviour {
 		// dictionary lookup above.
 		SrcObj = GameObject.Find(this.name);
 
-		lpLive2D = SrcObj.GetComponent<Live2DDraw>() as Live2DDraw;
+		lpLive2D = SrcObj.GetComponent<Live2DDraw>();
 		ColliderObj = SrcObj.GetComponent ("BoxCollider") as BoxCollider;
 	}
 

@@ -18,8 +18,7 @@ public class Ms_Parent : MonoBehaviour {
 	/// </summary>
 	void Start () {
 
-		UITexture lpTxr = GameObj.GetComponent("UITexture") as UITexture;
-		lpUITxr = lpTxr;
+		lpUITxr = GameObj.GetComponent("UITexture") as UITexture;
 
 		// iTween calls UpdateHandler by name with each value from ValueFrom to ValueTo over time
 		// seconds, looping as LoopType says.

@@ -20,7 +20,7 @@ public class PopUP_Mode : MonoBehaviour {
 	/// methods.
 	/// </summary>
 	void Awake(){
-		PPMenu = GameObject.Find("MENU/Sprite") as GameObject;
+		PPMenu = GameObject.Find("MENU/Sprite");
 		_sc_PopupMenu = PPMenu.GetComponent<sc_PopupMenu>();
 	}
 

@@ -22,7 +22,7 @@ public class sc_PopupMenu : MonoBehaviour {
 		_MSScript_Com = Obj.GetComponent<MSScript_Com>();
 
 		// The MENU popup must already hold at least three items, or these index writes throw.
-		PPMenu = GameObject.Find("MENU") as GameObject;
+		PPMenu = GameObject.Find("MENU");
 		uPPMenu = PPMenu.GetComponent<UIPopupList>();
 		uPPMenu.items[0] = "フルスクリーン表示";
 		uPPMenu.items[1] = "タイトルに戻る";
