@@ -380,10 +380,10 @@ public class CScript : MonoBehaviour
                backgroundAlpha.transform.parent = GameObject.Find(Hierarchy).transform;
             }
 
-            UITexture tex3 = backgroundAlpha.AddComponent<UITexture>();
-            tex3.mainTexture = texture;
-            tex3.pivot = UIWidget.Pivot.TopLeft;
-            tex3.depth = depth;
+            UITexture uiTexture = backgroundAlpha.AddComponent<UITexture>();
+            uiTexture.mainTexture = texture;
+            uiTexture.pivot = UIWidget.Pivot.TopLeft;
+            uiTexture.depth = depth;
 
             backgroundAlpha.transform.position = new Vector3(0, 0, 0);
             backgroundAlpha.transform.localPosition = Locate;
@@ -394,14 +394,14 @@ public class CScript : MonoBehaviour
 
 
 
-            tex3.shader = Shader.Find("Sprites/Default");
+            uiTexture.shader = Shader.Find("Sprites/Default");
             // The fade runs only for an object that starts visible and has a positive time. Alpha
             // is set to 0 first so the tween goes from transparent to opaque.
             if (visible && Ftime > 0.0f)
             {
-                Color tmp2 = tex3.color;
-                tmp2.a = 0.0f;
-                tex3.color = tmp2;
+                Color color = uiTexture.color;
+                color.a = 0.0f;
+                uiTexture.color = color;
 
                 UITweener tw = TweenAlpha.Begin(backgroundAlpha, Ftime, 1.0f);
                 #region FxRename
@@ -431,30 +431,30 @@ public class CScript : MonoBehaviour
         {
             backgroundAlpha.transform.parent = GameObject.Find(Hierarchy).transform;
         }
-        UISprite tex3 = backgroundAlpha.AddComponent("UISprite") as UISprite;
-        UIAtlas atlas3 = Resources.Load<UIAtlas>(AtlusName);
-        tex3.atlas = atlas3;
-        tex3.spriteName = AtlusSprite;
-        tex3.pivot = UIWidget.Pivot.TopLeft;
-        tex3.depth = depth;
+        UISprite uiSprite = backgroundAlpha.AddComponent("UISprite") as UISprite;
+        UIAtlas atlas = Resources.Load<UIAtlas>(AtlusName);
+        uiSprite.atlas = atlas;
+        uiSprite.spriteName = AtlusSprite;
+        uiSprite.pivot = UIWidget.Pivot.TopLeft;
+        uiSprite.depth = depth;
 
         Vector3 Scale = backgroundAlpha.transform.localScale;
         // The sprite is scaled to the inner rect of its atlas entry, so an unknown sprite name
         // fails here.
-        Scale.x=tex3.GetAtlasSprite().inner.width;
-        Scale.y=tex3.GetAtlasSprite().inner.height;
+        Scale.x=uiSprite.GetAtlasSprite().inner.width;
+        Scale.y=uiSprite.GetAtlasSprite().inner.height;
         backgroundAlpha.transform.localScale=Scale;
 
         backgroundAlpha.transform.position = new Vector3(0, 0, 0);
         backgroundAlpha.transform.localPosition = Locate;
 
 
-        tex3.material.shader = Shader.Find("Sprites/Default");
+        uiSprite.material.shader = Shader.Find("Sprites/Default");
         if (visible && Ftime > 0.0f)
         {
-            Color tmp2 = tex3.color;
-            tmp2.a = 0.0f;
-            tex3.color = tmp2;
+            Color color = uiSprite.color;
+            color.a = 0.0f;
+            uiSprite.color = color;
 
             UITweener tw = TweenAlpha.Begin(backgroundAlpha, Ftime, 1.0f);
             #region FxRename
@@ -535,32 +535,32 @@ public class CScript : MonoBehaviour
 
         GameObject backgroundAlpha = new GameObject(ObjName);
         backgroundAlpha.SetActive(visible);
-        GameObject tmp00;
-        if (FindGameObjectList.TryGetValue(Hierarchy, out tmp00))
+        GameObject parent;
+        if (FindGameObjectList.TryGetValue(Hierarchy, out parent))
         {
-            backgroundAlpha.transform.parent = tmp00.transform;
+            backgroundAlpha.transform.parent = parent.transform;
         }
         else
         {
             backgroundAlpha.transform.parent = GameObject.Find(Hierarchy).transform;
         }
 
-        UITexture tex3 = backgroundAlpha.AddComponent<UITexture>();
-        tex3.mainTexture = texture;
-        tex3.pivot = UIWidget.Pivot.TopLeft;
-        tex3.depth = depth;
+        UITexture uiTexture = backgroundAlpha.AddComponent<UITexture>();
+        uiTexture.mainTexture = texture;
+        uiTexture.pivot = UIWidget.Pivot.TopLeft;
+        uiTexture.depth = depth;
 
         backgroundAlpha.transform.position = new Vector3(0, 0, 0);
         backgroundAlpha.transform.localPosition = Locate;
         backgroundAlpha.transform.localScale = new Vector3(texture.width, texture.height, 1);
 
 
-        tex3.shader = Shader.Find("Sprites/Default");
+        uiTexture.shader = Shader.Find("Sprites/Default");
         if (visible && Ftime > 0.0f)
         {
-            Color tmp2 = tex3.color;
-            tmp2.a = 0.0f;
-            tex3.color = tmp2;
+            Color color = uiTexture.color;
+            color.a = 0.0f;
+            uiTexture.color = color;
 
             UITweener tw = TweenAlpha.Begin(backgroundAlpha, Ftime, 1.0f);
             #region FxRename

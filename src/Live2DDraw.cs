@@ -239,17 +239,17 @@ public class Live2DDraw : MonoBehaviour {
 	// load physics file
 
 		if(json.getMap(null).ContainsKey("physics")){
-			Value eyeBlinkValue = json.get("physics");
+			Value physicsValue = json.get("physics");
 
-			if(_MSScript_Com.ArcFileData.ReadArcFile(eyeBlinkValue.toString()) != null){
-				byte[] phyfile = _MSScript_Com.ArcFileData.ReadArcFile(eyeBlinkValue.toString());
+			if(_MSScript_Com.ArcFileData.ReadArcFile(physicsValue.toString()) != null){
+				byte[] phyfile = _MSScript_Com.ArcFileData.ReadArcFile(physicsValue.toString());
 				char[] s = new char[phyfile.Length];
 				for (int i = 0; i < phyfile.Length; i++) {
 					s[i] = (char)phyfile[i];
 				}
 				physics = L2DPhysics.load(s);
 			}else{
-				physicsFile = Resources.Load(Regex.Replace(eyeBlinkValue.toString(), ".json$", string.Empty), typeof(TextAsset)) as TextAsset;
+				physicsFile = Resources.Load(Regex.Replace(physicsValue.toString(), ".json$", string.Empty), typeof(TextAsset)) as TextAsset;
 				char[] s = physicsFile.text.ToCharArray();
 				physics = L2DPhysics.load(s);
 			}
@@ -335,26 +335,26 @@ public class Live2DDraw : MonoBehaviour {
 			MotionQue.Clear();
 		}
 		
-		int mtnflg = 0;
+		int mtnIndex = 0;
 		
 		foreach (string fname in Motion_Filename)
 		{
 			if (Path.GetFileName(fname) == mtn_Name){
 				break;
 			}
-			mtnflg++;
+			mtnIndex++;
 		}
 		
-		motion = Live2DMotion.loadMotion(mtnFiles[mtnflg]);
-		motion.setFadeIn(mtnFadeines[mtnflg]);
-		motion.setFadeOut(mtnFadeoutes[mtnflg]);
+		motion = Live2DMotion.loadMotion(mtnFiles[mtnIndex]);
+		motion.setFadeIn(mtnFadeines[mtnIndex]);
+		motion.setFadeOut(mtnFadeoutes[mtnIndex]);
 		motion.setLoop(loopflg);
 		
 		// Sound starts with the motion only when a clip was loaded for it.
 		if(playflg == true){
 			motionManager.startMotion(motion, false);
-			if(soundFiles[mtnflg] != null){
-				audio.clip = soundFiles[mtnflg];
+			if(soundFiles[mtnIndex] != null){
+				audio.clip = soundFiles[mtnIndex];
 				audio.Play();
 			}
 		}

@@ -62,11 +62,11 @@ public class fx_Atlus : MonoBehaviour {
 	/// <summary>
 	/// Searches UISpriteList for an exact name match and returns null when none matches.
 	/// </summary>
-	public UISprite FindTestClassValue(List<UISprite> testClassList, string name )
+	public UISprite FindSprite(List<UISprite> spriteList, string name )
  	{
-     	return UISpriteList.Find( (UISprite testClass)=>
+     	return UISpriteList.Find( (UISprite sprite)=>
      	{
-	          return testClass.name == name;
+	          return sprite.name == name;
      	}); 
 	}
 

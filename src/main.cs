@@ -55,14 +55,14 @@ public class main : MonoBehaviour
 			0,
 			-50.0f,
 			50.0f);
-		Matrix4x4 proj = transform.localToWorldMatrix;
+		Matrix4x4 modelMtx = transform.localToWorldMatrix;
 
 		// Canvas coordinates map into the object's local space first, then its transform carries
 		// them to world space.
-		Matrix4x4 proj2 = proj * live2DCanvasPos;
+		Matrix4x4 mvpMtx = modelMtx * live2DCanvasPos;
 		EyeBlink.updateParam(live2DModel);
 		L2DMotionManager.updateParam(live2DModel);
-		live2DModel.setMatrix(proj2);
+		live2DModel.setMatrix(mvpMtx);
 			
 		live2DModel.update();
 		live2DModel.draw();

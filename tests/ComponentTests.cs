@@ -62,11 +62,11 @@ public class ComponentTests
 		fx_Atlus fx = GameObject.Find("fx_Atlus").GetComponent<fx_Atlus>();
 		fx.LoadAtlus("TextWindowAtlas");
 		fx.CreateUISprite("Icon", "hogehoge", "fx_Atlus", 3, 5, 6);
-		UISprite icon = fx.FindTestClassValue(null, "Icon");
+		UISprite icon = fx.FindSprite(null, "Icon");
 		Assert.Equal(new Vector3(64, 64, 0), icon.transform.localScale);
 		Assert.Equal(new Vector3(5, 6, 0), icon.transform.localPosition);
 		Assert.Equal(3, icon.depth);
-		Assert.Null(fx.FindTestClassValue(null, "Other"));
+		Assert.Null(fx.FindSprite(null, "Other"));
 		fx.SpriteVisible("Ic", false);
 		Assert.False(icon.enabled);
 	}
