@@ -1116,7 +1116,7 @@ public class CScript : MonoBehaviour
                 ArcFileInfo.Add(tmp.ResourceName, tmp);
                 // The buffer is cleared so a shorter next name does not keep the tail of the
                 // previous one.
-                Array.Clear(Name, 0, 30);
+                Array.Clear(Name, 0, Name.Length);
             }
             FileName = null;
 

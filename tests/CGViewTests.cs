@@ -65,18 +65,18 @@ public class CGViewTests
 	{
 		Play.ToCgMode();
 		Play.Wait(40, 1280, 360);
-		Assert.Equal(1280f - 800f, Picture.localPosition.x);
+		Assert.Equal(Screen.width - 800f, Picture.localPosition.x);
 		Play.Wait(40, 0, 360);
 		Assert.Equal(800f, Picture.localPosition.x);
 		Play.Wait(40, 640, 0);
 		Assert.Equal(450f, Picture.localPosition.y);
 		Play.Wait(40, 640, 720);
-		Assert.Equal(720f - 450f, Picture.localPosition.y);
+		Assert.Equal(Screen.height - 450f, Picture.localPosition.y);
 
 		Play.Script.GetComponent<CGView>().CGDraw_Play(1, false);
 		Play.Wait(40, 1280, 360);
 		Assert.Equal(400f, Picture.localPosition.x);
 		Play.Wait(40, 0, 360);
-		Assert.Equal(1280f - 400f, Picture.localPosition.x);
+		Assert.Equal(Screen.width - 400f, Picture.localPosition.x);
 	}
 }

@@ -16,7 +16,7 @@ public class ComponentTests
 		window.SendMessage("OnDrag", new Vector2(30, 0));
 		Assert.Equal(new Vector3(70, 220, 0), window.transform.localPosition);
 		window.SendMessage("OnDrag", new Vector2(100, -100));
-		Assert.Equal(new Vector3(1280 - 1184, 184, 0), window.transform.localPosition);
+		Assert.Equal(new Vector3(Screen.width - 1184, 184, 0), window.transform.localPosition);
 
 		GameObject view = GameObject.Find("Live2DView");
 		view.SendMessage("OnDrag", new Vector2(-500, 0));
@@ -28,7 +28,7 @@ public class ComponentTests
 		mover.SendMessage("OnDrag", new Vector2(-200, 1000));
 		Assert.Equal(new Vector3(10, 704, 0), mover.transform.localPosition);
 		mover.SendMessage("OnDrag", new Vector2(2000, -1000));
-		Assert.Equal(new Vector3(1280 - 146, 16, 0), mover.transform.localPosition);
+		Assert.Equal(new Vector3(Screen.width - 146, 16, 0), mover.transform.localPosition);
 	}
 
 	[Fact]
