@@ -221,7 +221,7 @@ public abstract class MSScript : CScript
 				ActiveScript.ScriptPlayMode = mode;
 
 				// Only Active starts playback at once; other modes just select the script.
-				if (mode == ScriptPM.Active || mode == ScriptPM.Active)
+				if (mode == ScriptPM.Active)
 				{
 					PlayScript();
 				}
@@ -339,13 +339,12 @@ public abstract class MSScript : CScript
 			if (ChkIdx >= 0)
 			{
 				CScriptIndex temp = new CScriptIndex();
-				string[] str = sc_data.ScriptData[ii].Split(']'); ;
+				string[] str = sc_data.ScriptData[ii].Split(']');
 				temp.Index_pc = ii;
 				// The name is the text after the first ']', e.g. "[Index]Start" gives "Start".
 				temp.IndexName = str[1];
 				sc_data.ScriptIndex.Add(temp);
 			}
-			ChkIdx = 0;
 		}
 	}
 

@@ -21,7 +21,7 @@ namespace UnityEngine
 	{
 		public float x, y, z;
 
-		public Vector3(float x, float y, float z = 0f)
+		public Vector3(float x, float y, float z)
 		{
 			this.x = x;
 			this.y = y;
